@@ -195,14 +195,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
         internal readonly Type type;
         public RequireComponent(Type requiredComponent) => type = requiredComponent;
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
     public enum KeyCode { A, D, J, K, Q }
