@@ -21,6 +21,10 @@ public class enemy3 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+        if (takeDame.isDead)
+        {
+            return;
+        }
 		// The next action comes every 2 to 3.5 seconds.
 		if(timeCount > timeAttack)
         {
@@ -91,7 +95,8 @@ public class enemy3 : MonoBehaviour {
         float r = player.position.x - transform.position.x;
         // Flies horizontally at 5 units per second toward the side the player is on.
         ak.GetComponent<Rigidbody2D>().velocity = new Vector2(r > 0 ? 1 : -1, 0) * 5;
-        StartCoroutine(clear(ak));
+        // Run by instanceEnemy, so the projectile is still cleared when this enemy is destroyed first.
+        instanceEnemy.Instance.StartCoroutine(clear(ak));
     }
 
     IEnumerator clear(GameObject g)

@@ -210,6 +210,8 @@ public class JobTests
     public void PlayerDamageCostsLivesThenEndsTheGame()
     {
         var ninja = Play();
+        instanceEnemy.Instance.SpawnEnemy(instanceEnemy.Instance.boss, 1, new Vector3(6, 0, 0));
+        Host.Frame();
         ninja.takeHit(100);
         Assert.Equal((400f, 0.8f, "Hit"), (ninja.myHP, ninja.imgHP.fillAmount, State(ninja)));
         ninja.takeNockOut(400);
@@ -218,10 +220,10 @@ public class JobTests
         Assert.True(ninja.isDead);
         Assert.True(ninja.myHP <= 0);
         Assert.True(Named("GameOver").activeSelf);
-        var before = instanceEnemy.Instance.listEnemy.Select(e => e.transform.position.x).ToList();
+        var before = instanceEnemy.Instance.listEnemy.Select(e => (e.transform.position.x, State(e.transform))).ToList();
         Run(5);
         Assert.All(instanceEnemy.Instance.listEnemy, e => Assert.True(e.GetComponent<TakeDameEnemy>().isDead));
-        Assert.Equal(before, instanceEnemy.Instance.listEnemy.Select(e => e.transform.position.x));
+        Assert.Equal(before, instanceEnemy.Instance.listEnemy.Select(e => (e.transform.position.x, State(e.transform))));
     }
 
     [Fact]
