@@ -40,6 +40,8 @@ public class enemy2 : MonoBehaviour {
                 myTranform.eulerAngles = new Vector3(0, 180, 0);
             }
             transform.GetChild(0).localEulerAngles = Vector3.zero;
+            // A walk still under way from the last cycle ends here, so walks never overlap.
+            StopAllCoroutines();
             // Beyond 1 unit it walks closer; otherwise it attacks in place.
             if (Mathf.Abs(player.position.x - myTranform.position.x) > 1)
             {
@@ -61,13 +63,14 @@ public class enemy2 : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Walks at 2 units per second until it is within a random 0.5 to 3.5 units of the player.
+    /// Walks at 2 units per second until it is within a random 0.5 to 3.5 units of the player, or
+    /// until it dies or is knocked out.
     /// </summary>
     IEnumerator MoveToPlayer()
     {
         float dis = Random.Range(0.5f, 3.5f);
         anim.SetInteger("action", 1);
-        while (Mathf.Abs(player.position.x - myTranform.position.x) > dis)
+        while (!takeDame.isDead && !takeDame.nocao && Mathf.Abs(player.position.x - myTranform.position.x) > dis)
         {
             // Translate uses local space, so after the 180-degree turn, right points toward a
             // player on the left.

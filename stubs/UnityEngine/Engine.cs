@@ -95,6 +95,7 @@ namespace UnityEngine
     {
         internal bool started;
         public void StartCoroutine(IEnumerator routine) => Host.Step(new Host.Routine { owner = this, it = routine });
+        public void StopAllCoroutines() => Host.routines.RemoveAll(r => r.owner == this);
     }
 
     public class Transform : Component
@@ -301,7 +302,7 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static int count, frames;
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Routine> routines = new List<Routine>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         public static void Press(KeyCode key)
