@@ -278,10 +278,12 @@ public class Ninja : MonoBehaviour {
 						coli [i].gameObject.GetComponent<TakeDameEnemy> ().takeDame (dame, false);
 					} else {
 						coli [i].gameObject.GetComponent<TakeDameEnemy> ().takeDame (dame, true);
-						countSkill = 0;
 					}
 
 				}
+			}
+			if (countSkill >= 5) {
+				countSkill = 0;
 			}
 		}
 	}
