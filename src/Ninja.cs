@@ -309,6 +309,7 @@ public class Ninja : MonoBehaviour {
 	public void ReSpawn(){
 		isDead = false;
 		health++;
+		imgHealth [health - 1].gameObject.SetActive (true);
 		myHP = oldHP;
 		imgHP.fillAmount = 1;
 

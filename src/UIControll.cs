@@ -61,6 +61,7 @@ public class UIControll : MonoBehaviour {
         else
         {
             Ninja.Instance.ReSpawn();
+            DisActivePause();
         }
     }
 

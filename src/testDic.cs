@@ -10,7 +10,7 @@ public class testDic : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         dir.Add(100, "nam dinh");
-        dir.Add(100, "truc ninh");
+        dir[100] = "truc ninh";
         dir.Add(200, "ha noi");
 
         Debug.Log(dir[100]);

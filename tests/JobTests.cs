@@ -366,9 +366,22 @@ public class JobTests
         Assert.Contains("rewardedVideo", Output(() => UIControll.Instance.ShowAds25s()));
         Assert.Equal((false, 500f, false, true), (ninja.isDead, ninja.myHP, Named("GameOver").activeSelf, Named("Controls").activeSelf));
         Assert.All(instanceEnemy.Instance.listEnemy, e => Assert.False(e.GetComponent<TakeDameEnemy>().isDead));
-        Assert.False(ninja.imgHealth[0].gameObject.activeSelf);
+        Assert.True(ninja.imgHealth[0].gameObject.activeSelf);
         ninja.takeHit(500);
         Assert.True(ninja.isDead);
+
+        UnityEngine.Advertisements.Advertisement.isSupported = false;
+        var noAd = Output(() => UIControll.Instance.ShowAds25s());
+        UnityEngine.Advertisements.Advertisement.isSupported = true;
+        Assert.Equal(("", false, false, true), (noAd, ninja.isDead, Named("GameOver").activeSelf, Named("Controls").activeSelf));
+    }
+
+    [Fact]
+    public void ScratchDictionaryLogsTheLaterEntry()
+    {
+        Load("Start");
+        new GameObject("Dictionary").AddComponent<testDic>();
+        Assert.Equal("truc ninh", Output(Host.Frame).Trim());
     }
 
     [Fact]

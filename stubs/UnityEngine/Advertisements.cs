@@ -15,7 +15,7 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
-        public static bool isSupported => true;
+        public static bool isSupported = true;
 
         public static void Initialize(string appId)
         {
