@@ -14,7 +14,7 @@ public class enemy2 : MonoBehaviour {
         myTranform = transform;
         anim = GetComponent<Animator>();
         takeDame = GetComponent<TakeDameEnemy>();
-        timeAttack = timeAttack = Random.Range(2f, 4.5f);
+        timeAttack = Random.Range(2f, 4.5f);
         player = takeDame.player.transform;
         instanceEnemy.Instance.Attach(gameObject);
     }
@@ -52,7 +52,7 @@ public class enemy2 : MonoBehaviour {
                 anim.Play("Attack");
             }
             timeCount = 0;
-            timeAttack = timeAttack = Random.Range(2f, 4.5f);
+            timeAttack = Random.Range(2f, 4.5f);
         }
         else
         {

@@ -103,6 +103,6 @@ public class enemy3 : MonoBehaviour {
     {
         // The projectile is destroyed 3 seconds after it is thrown.
         yield return new WaitForSeconds(3);
-        Destroy(g.gameObject);
+        Destroy(g);
     }
 }
