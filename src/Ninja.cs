@@ -15,7 +15,7 @@ public class Ninja : MonoBehaviour {
 	public LayerMask layer;
 
 	public float myHP;
-	private float oldHP;
+	private float maxHP;
 	public Image imgHP;
 	public Image[] imgHealth;
 
@@ -56,11 +56,11 @@ public class Ninja : MonoBehaviour {
 		// PlayerPrefs returns 0 for keys that are missing, so lives and HP both start at 0 until
 		// SaveStatus has run.
 		health = PlayerPrefs.GetInt ("health");
-		oldHP = 500;
+		maxHP = 500;
 		myHP = PlayerPrefs.GetFloat ("hp");
 
 		// For example, 250 of 500 HP fills half the bar.
-		imgHP.fillAmount = myHP / oldHP;
+		imgHP.fillAmount = myHP / maxHP;
 
 		for (int i = 0; i < health; i++) {
 			imgHealth [i].gameObject.SetActive (true);
@@ -244,7 +244,7 @@ public class Ninja : MonoBehaviour {
 
 		myHP -= dame;
 
-		imgHP.fillAmount = myHP / oldHP;
+		imgHP.fillAmount = myHP / maxHP;
 
 		if (myHP <= 0 && health > 0) {
 			health--;
@@ -254,7 +254,7 @@ public class Ninja : MonoBehaviour {
 				UIControll.Instance.ShowGameOver ();
 				Debug.Log ("thua cmnr");
 			} else {
-				myHP = oldHP;
+				myHP = maxHP;
 				imgHP.fillAmount = 1;
 			}
 
@@ -310,7 +310,7 @@ public class Ninja : MonoBehaviour {
 		isDead = false;
 		health++;
 		imgHealth [health - 1].gameObject.SetActive (true);
-		myHP = oldHP;
+		myHP = maxHP;
 		imgHP.fillAmount = 1;
 
 		foreach (GameObject item in instanceEnemy.Instance.listEnemy) {
