@@ -7,7 +7,7 @@ public class SoundControll : MonoBehaviour {
     /// Only Awake and the getter set this; the last SoundControll to wake wins.
     /// </summary>
     private static SoundControll instance;
-    private int n;
+    private int sound;
     Vector3 PosSound;
 
 
@@ -33,12 +33,12 @@ public class SoundControll : MonoBehaviour {
     {
         instance = this;
         // The sound setting is read once, so a toggle only takes effect after the scene reloads.
-        n = PlayerPrefs.GetInt("sound");
+        sound = PlayerPrefs.GetInt("sound");
         PosSound = Camera.main.transform.position;
     }
 	// Use this for initialization
 	void Start () {
-        if (n != 0)
+        if (sound != 0)
         {
             this.GetComponent<AudioSource>().Stop();
         }
@@ -46,14 +46,14 @@ public class SoundControll : MonoBehaviour {
 
     public void PlayNinja(int i)
     {
-        if (n == 0)
+        if (sound == 0)
         {
             AudioSource.PlayClipAtPoint(soundPlayer[i], PosSound);
         }
     }
     public void PlayEnemy(int i)
     {
-        if (n == 0)
+        if (sound == 0)
         {
             AudioSource.PlayClipAtPoint(soundEnemy[i],PosSound);
         }
