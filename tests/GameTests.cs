@@ -7,10 +7,10 @@ using Xunit;
 // The scripts keep process-wide state (prefs, statics, the loaded scene): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of the design, each from a freshly loaded scene of the example.</summary>
-public class JobTests
+/// <summary>The game's scenes at work, each test from a freshly loaded scene of the example.</summary>
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.SetInt("sound", 0);
         foreach (var key in Enum.GetValues<KeyCode>()) Host.Release(key);
