@@ -32,15 +32,13 @@ public class UIControll : MonoBehaviour {
         // ShowPause sets timeScale to 0 and that value persists across scene loads, so it is reset
         // before reloading.
         Time.timeScale = 1;
-        string level = Application.loadedLevelName;
-        Application.LoadLevel(level);
+        Application.LoadLevel(Application.loadedLevelName);
     }
     
     public void RePlayGame()
     {
         Time.timeScale = 1;
-        string level = Application.loadedLevelName;
-        Application.LoadLevel(level);
+        Application.LoadLevel(Application.loadedLevelName);
     }
 
     public void BackToStart()
